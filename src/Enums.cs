@@ -49,5 +49,6 @@ public enum FinishedDirection
     moveUp,
     moveDown,
     moveLeft,
-    moveRight
+    moveRight,
+    star
 }

@@ -37,7 +37,7 @@ public class MessageCenter : MonoBehaviour
     }
 
     //分发消息
-    public static void DispatchMessage(string messageType, MessageEntity msgEntity)
+    public static void DispatchMessage(string messageType, MessageEntity msgEntity = null)
     {
         if (string.IsNullOrEmpty(messageType))
         {
