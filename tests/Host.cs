@@ -25,6 +25,26 @@ public abstract class GameTest : IDisposable
         Log.Add(type == LogType.Exception ? "Exception: " + text : text);
     }
 
+    protected static string Active { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+    /// <summary>Loads a test scene, with a main camera, whose objects build makes.</summary>
+    protected static void Scene(Action build)
+    {
+        Scenes.Load("Test", () =>
+        {
+            Scenes.Add<Camera>("Main Camera").tag = "MainCamera";
+            build();
+        });
+    }
+
+    /// <summary>Runs frames until the condition holds and says how many it took.</summary>
+    protected static int FramesUntil(Func<bool> condition, int most = 2000)
+    {
+        int n = 0;
+        while (!condition() && n < most) { Engine.Frame(); n++; }
+        return n;
+    }
+
     protected int Count(string text) { return Log.Count(l => l.Contains(text)); }
 
     /// <summary>The log from where the text first stands on.</summary>
