@@ -693,7 +693,7 @@ namespace UnityEngine
                 double ex = Math.Asin(sx);
                 double ey = Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
                 double ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
-                Func<double, float> deg = r => (float)(((r * 180 / Math.PI) % 360 + 360) % 360);
+                Func<double, float> deg = r => { float d = (float)(((r * 180 / Math.PI) % 360 + 360) % 360); return d >= 360f ? 0f : d; };
                 return new Vector3(deg(ex), deg(ey), deg(ez));
             }
         }
