@@ -15,10 +15,12 @@ public static class Scenes
         SceneManager.sceneLoaded += (s, mode) => { if (s.name == scene) build(); };
     }
 
-    /// <summary>Loads a scene whose objects build makes, and runs the frame that loads it.</summary>
+    /// <summary>Loads a scene whose objects build makes, once, and runs the frame that loads it.</summary>
     public static void Load(string scene, System.Action build)
     {
-        On(scene, build);
+        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> once = null;
+        once = (s, mode) => { if (s.name == scene) { SceneManager.sceneLoaded -= once; build(); } };
+        SceneManager.sceneLoaded += once;
         SceneManager.LoadScene(scene);
         Engine.Frame();
     }
