@@ -39,6 +39,10 @@ public class SeedBagCtrl : ItemCtrlBase
     protected override void OnTriggerEnter2D(Collider2D collision)
     {
         base.OnTriggerEnter2D(collision);
+        if (IsFail)
+        {
+            return;
+        }
 
         _targetBone = collision.GetComponent<DragonBones.UnityArmatureComponent>();
 
