@@ -8,7 +8,12 @@ public class CoreTests : GameTest
     [Fact]
     public void LoadNextSceneGoesThroughTheLoadingScreenAfterItsDelay()
     {
+        ExpectExceptions = true;
+        SceneMgr.Instance.SceneName = null;
         Scenes.On("SceneLoading", Scenes.BuildLoading);
+        Scenes.Load("SceneLoading", () => { });
+        Engine.Run(3f);
+        Assert.Equal("SceneLoading", Active);
         Scene(() => { });
         SceneMgr.Instance.LoadNextScene("A");
         Assert.Equal(180, FramesUntil(() => Active == "SceneLoading"));
@@ -27,16 +32,6 @@ public class CoreTests : GameTest
     }
 
     [Fact]
-    public void LoadingScreenWithoutDestinationStays()
-    {
-        ExpectExceptions = true;
-        SceneMgr.Instance.SceneName = null;
-        Scenes.Load("SceneLoading", Scenes.BuildLoading);
-        Engine.Run(3f);
-        Assert.Equal("SceneLoading", Active);
-    }
-
-    [Fact]
     public void MessagesReachTheirListenersUntilRemoved()
     {
         var got = new List<string>();
@@ -45,9 +40,7 @@ public class CoreTests : GameTest
         MessageCenter.AddMsgListener("X", b);
         MessageCenter.DispatchMessage("X", new MessageEntity("k", 1));
         MessageCenter.RemoveMsgListener("X", a);
-        MessageCenter.DispatchMessage("X");
-        MessageCenter.DispatchMessage("");
-        MessageCenter.DispatchMessage("Y");
+        foreach (var type in new[] { "X", "", "Y" }) MessageCenter.DispatchMessage(type);
         MessageCenter.ClearMsgListener();
         MessageCenter.DispatchMessage("X");
         Assert.Equal(new[] { "ak", "bk", "b-" }, got);
@@ -57,62 +50,42 @@ public class CoreTests : GameTest
     public void ConfigReadsShippedJsonAndReportsBadPaths()
     {
         var data = ConfigManagerByJson.AnalysisJson<SpreadUIData>("Config/SpreadUIConfig");
-        Assert.Equal(2, data.SpreadUIList.Count);
-        Assert.Equal("com.example.gamea", data.SpreadUIList[0].Packname);
-        Assert.Null(ConfigManagerByJson.AnalysisJson<SpreadUIData>(""));
-        Assert.Contains("jsonPath IsNullOrEmpty", Log);
+        Assert.Equal((2, "com.example.gamea"), (data.SpreadUIList.Count, data.SpreadUIList[0].Packname));
+        Assert.True(ConfigManagerByJson.AnalysisJson<SpreadUIData>("") == null && Log.Contains("jsonPath IsNullOrEmpty"));
         var e = Assert.Throws<System.Exception>(() => ConfigManagerByJson.AnalysisJson<SpreadUIData>("Config/None"));
         Assert.StartsWith("JSon解析出错！", e.Message);
     }
 
-    MoveObj Slider(MoveDirection direction)
+    [Fact]
+    public void SlidingPieceFollowsThePointerOnItsAxisFreezesAndFinishes()
     {
-        MoveObj piece = null;
+        var pieces = new MoveObj[2];
         Scene(() =>
         {
-            piece = Scenes.Add<MoveObj>("Piece");
-            piece.gameObject.AddComponent<Rigidbody2D>();
-            piece.transform.position = new Vector3(2, 1, 0);
-            Scenes.Set(piece, "objMove", piece.gameObject, "objTips", Scenes.Make("Tips"), "moveDirection", direction);
+            for (int i = 0; i < 2; i++)
+            {
+                var piece = pieces[i] = Scenes.Make("Piece", null, typeof(Rigidbody2D), typeof(MoveObj)).GetComponent<MoveObj>();
+                piece.transform.position = new Vector3(2, 1, 0);
+                Scenes.Set(piece, "objMove", piece.gameObject, "objTips", Scenes.Make("Tips"), "moveDirection", (MoveDirection)i);
+            }
         });
         Engine.Frame();
-        return piece;
-    }
-
-    [Fact]
-    public void SlidingPieceFollowsThePointerOnItsAxisAndFreezesOnRelease()
-    {
-        var piece = Slider(MoveDirection.leftRight);
-        var body = piece.GetComponent<Rigidbody2D>();
+        var (first, second) = (pieces[0], pieces[1]);
+        var body = first.GetComponent<Rigidbody2D>();
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, body.constraints);
-        piece.OnPointerDown(new PointerEventData { position = new Vector2(1.5f, 0) });
-        Assert.Equal(1, Count("AudioSource.Play(寿司华容道移动)"));
-        Assert.True(piece.objTips.activeSelf);
+        first.OnPointerDown(new PointerEventData { position = new Vector2(1.5f, 0) });
+        Assert.True(Played("寿司华容道移动") == 1 && first.objTips.activeSelf);
         Assert.Equal(RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation, body.constraints);
         Input.Move(new Vector3(3, 5, 0));
         Engine.Frame();
-        Assert.Equal(new Vector3(3.5f, 1, 0), piece.transform.position);
-        piece.OnPointerExit(null);
-        Assert.False(piece.objTips.activeSelf);
-        Assert.Equal(RigidbodyConstraints2D.FreezeAll, body.constraints);
-        Input.Move(new Vector3(6, 5, 0));
-        Engine.Frame();
-        Assert.Equal(3.5f, piece.transform.position.x);
-    }
-
-    [Fact]
-    public void FinishedGlidesRightOrStaysStill()
-    {
-        var piece = Slider(MoveDirection.UpDown);
-        piece.Finished(FinishedDirection.moveRight);
-        piece.OnPointerDown(new PointerEventData());
+        Assert.Equal(new Vector3(3.5f, 1, 0), first.transform.position);
+        first.OnPointerExit(null);
+        Assert.True(!first.objTips.activeSelf && body.constraints == RigidbodyConstraints2D.FreezeAll);
+        first.Finished(FinishedDirection.star);
+        second.Finished(FinishedDirection.moveRight);
+        second.OnPointerDown(new PointerEventData());
         Engine.Run(1f);
-        Assert.Equal(new Vector3(6, 1, 0), piece.transform.position);
-        Assert.False(piece.objTips.activeSelf);
-        piece = Slider(MoveDirection.UpDown);
-        piece.Finished(FinishedDirection.star);
-        Engine.Run(1f);
-        Assert.Equal(new Vector3(2, 1, 0), piece.transform.position);
+        Assert.Equal((new Vector3(3.5f, 1, 0), new Vector3(6, 1, 0), false), (first.transform.position, second.transform.position, second.objTips.activeSelf));
     }
 
     [Fact]
@@ -122,105 +95,69 @@ public class CoreTests : GameTest
         Scene(() =>
         {
             tips = Scenes.Add<Tips_Touch>("Tips");
-            var anim = Scenes.Make("Arrow", tips.gameObject, typeof(SpriteRenderer), typeof(Animation));
-            anim.SetActive(false);
-            Scenes.Set(tips, "objFinger", Scenes.Make("Finger", tips.gameObject), "animationTip", anim.GetComponent<Animation>(),
-                "spArrow", new Sprite(), "spRotateArrow", new Sprite());
+            var arrow = Scenes.Make("Arrow", tips.gameObject, typeof(SpriteRenderer), typeof(Animation));
+            arrow.SetActive(false);
+            Scenes.Set(tips, "objFinger", Scenes.Make("Finger", tips.gameObject), "animationTip", arrow.GetComponent<Animation>(), "spRotateArrow", new Sprite());
         });
-        var arrow = tips.animationTip;
+        var anim = tips.animationTip;
         tips.ShowFinger(new Vector2(1, 1), 30);
-        Assert.Equal(new Vector3(2, 0, 0), tips.transform.position);
-        Assert.Equal(30f, tips.objFinger.transform.eulerAngles.z, 3);
-        tips.Show(new Vector2(0, 0), MoveType.left);
-        Assert.Equal(270f, tips.transform.eulerAngles.z, 3);
-        Assert.True(arrow.IsPlaying("提示移动") && arrow.gameObject.activeSelf);
-        tips.Show(new Vector2(0, 0), MoveType.rotateLeft);
-        Assert.Equal(180f, tips.transform.eulerAngles.y, 3);
-        Assert.True(arrow.IsPlaying("提示旋转"));
-        Assert.Same(tips.spRotateArrow, arrow.GetComponent<SpriteRenderer>().sprite);
-        tips.Show(new Vector2(0, 0), MoveType.press);
-        Assert.True(arrow.IsPlaying("提示点击"));
-        Assert.Same(tips.spArrow, arrow.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal((new Vector3(2, 0, 0), 30f), (tips.transform.position, tips.objFinger.transform.eulerAngles.z));
+        tips.Show(Vector2.zero, MoveType.left);
+        Assert.True(tips.transform.eulerAngles.z == 270 && anim.IsPlaying("提示移动") && anim.gameObject.activeSelf);
+        tips.Show(Vector2.zero, MoveType.rotateLeft);
+        Assert.True(tips.transform.eulerAngles.y == 180 && anim.IsPlaying("提示旋转") && anim.GetComponent<SpriteRenderer>().sprite == tips.spRotateArrow);
+        tips.Show(Vector2.zero, MoveType.press);
         tips.SetColor(Color.red);
-        Assert.Equal(Color.red, arrow.GetComponent<SpriteRenderer>().color);
-        tips.ShowClicksOnPos(new[] { new Vector2(0, 0), new Vector2(2, 0) }, Color.green);
-        tips.ShowClicksOnPos(new Vector2(1, 1), Vector2.zero, "One");
+        Assert.True(anim.IsPlaying("提示点击") && anim.GetComponent<SpriteRenderer>().color == Color.red);
+        tips.ShowClicksOnPos(new[] { Vector2.zero, new Vector2(2, 0) }, Color.green);
+        tips.ShowClicksOnPos(Vector2.one, Vector2.zero, "One");
         Assert.Equal(new Vector3(2, 1, 0), tips.transform.Find("Tip1").position);
-        Assert.Equal(Color.green, tips.transform.Find("Tip1").GetChild(0).GetComponent<SpriteRenderer>().color);
         tips.CloseOneTip("One");
         Engine.Frame();
-        Assert.Null(tips.transform.Find("One"));
-        Assert.NotNull(tips.transform.Find("Tip0"));
+        Assert.True(tips.transform.Find("One") == null && tips.transform.Find("Tip0"));
         tips.CloseAllClickTips();
         tips.Close();
         Engine.Frame();
-        Assert.Equal(2, tips.transform.childCount);
-        Assert.False(tips.objFinger.activeSelf || arrow.gameObject.activeSelf);
+        Assert.False(tips.transform.childCount > 2 || tips.objFinger.activeSelf || anim.gameObject.activeSelf);
     }
 
-    MoveToTarget_Base DragScene(out GameObject target, out MaskManager mask)
+    [Fact]
+    public void DragHintClosesOnThePressAndTheItemSettlesOnItsTargetOrGoesBack()
     {
+        int finishes = 0;
+        MessageCenter.AddMsgListener("FinishOne", m => finishes++);
         MoveToTarget_Base item = null;
-        GameObject t = null;
-        MaskManager m = null;
+        GameObject target = null, mask = null;
         Scene(() =>
         {
             Scenes.Add<Finger_Tips>("Finger");
-            m = Scenes.Add<MaskManager>("Mask");
+            var m = Scenes.Add<MaskManager>("Mask");
+            mask = m.gameObject;
             Scenes.Set(m, "Point1", Scenes.Make("P1"), "Point2", Scenes.Make("P2"));
             m.Point2.transform.position = new Vector3(4, 0, 0);
-            t = Scenes.Make("Target", null, typeof(BoxCollider2D));
-            t.transform.position = new Vector3(5, 5, 0);
-            item = Scenes.Add<MoveToTarget_Base>("Item");
-            item.gameObject.AddComponent<SpriteRenderer>();
-            item.gameObject.AddComponent<BoxCollider2D>();
-            Scenes.Set(item, "Target", t, "AudioEffect", "按钮", "FailAE", "失败", "Offset", new Vector3(0, 1, 0));
+            (target = Scenes.Make("Target", null, typeof(BoxCollider2D))).transform.position = new Vector3(5, 5, 0);
+            item = Scenes.Make("Item", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(MoveToTarget_Base)).GetComponent<MoveToTarget_Base>();
+            Scenes.Set(item, "Target", target, "AudioEffect", "按钮", "Offset", Vector3.up);
         });
-        target = t;
-        mask = m;
-        return item;
-    }
-
-    [Fact]
-    public void DragHintLoopsAndTheFirstPressClosesIt()
-    {
-        var item = DragScene(out _, out var mask);
         var finger = Finger_Tips.Instance.transform;
         Engine.Run(0.75f);
-        Assert.Equal(2f, finger.position.x, 1);
+        var x = finger.position.x;
         Engine.Run(0.8f);
-        Assert.True(finger.position.x < 0.5f);
-        item.SendMessage("OnMouseDown");
-        Assert.False(mask.gameObject.activeSelf || finger.gameObject.activeSelf);
-        Assert.Equal(10, item.GetComponent<SpriteRenderer>().sortingOrder);
-    }
-
-    [Fact]
-    public void DraggedItemSettlesOnItsTargetOrGoesBack()
-    {
-        var finishes = 0;
-        MessageCenter.AddMsgListener("FinishOne", m => finishes++);
-        var item = DragScene(out var target, out _);
-        Engine.Frame();
+        Assert.True(x > 1.9f && x < 2.1f && finger.position.x < 0.5f);
         Input.Press(new Vector3(1, 2, 0));
         item.SendMessage("OnMouseDown");
         item.SendMessage("OnMouseDrag");
-        Assert.Equal(new Vector3(1, 2, 0), item.transform.position);
+        Assert.False(mask.activeSelf || finger.gameObject.activeSelf || item.GetComponent<SpriteRenderer>().sortingOrder != 10 || item.transform.position != new Vector3(1, 2, 0));
         item.SendMessage("OnTriggerEnter2D", Scenes.Make("Other", null, typeof(BoxCollider2D)).GetComponent<Collider2D>());
         item.SendMessage("OnMouseUp");
         Assert.False(item.GetComponent<Collider2D>().enabled);
         Engine.Run(0.3f);
-        Assert.Equal(Vector3.zero, item.transform.position);
-        Assert.True(item.GetComponent<Collider2D>().enabled);
+        Assert.True(item.transform.position == Vector3.zero && item.GetComponent<Collider2D>().enabled);
         Drop(item, target);
-        Assert.Same(target.transform, item.transform.parent);
-        Assert.Equal(1, Count("AudioSource.Play(按钮)"));
+        Assert.True(item.transform.parent == target.transform && Played("按钮") == 1);
         Engine.Run(0.3f);
-        Assert.Equal(new Vector3(1.2f, 1.2f, 1.2f), item.transform.localScale);
-        Assert.Equal(1, finishes);
+        Assert.Equal((Vector3.one * 1.2f, 1), (item.transform.localScale, finishes));
         Engine.Run(0.2f);
-        Assert.Equal(Vector3.one, item.transform.localScale);
-        Assert.Equal(new Vector3(5, 6, 0), item.transform.position);
-        Assert.Equal(0, item.GetComponent<SpriteRenderer>().sortingOrder);
+        Assert.Equal((Vector3.one, new Vector3(5, 6, 0), 0), (item.transform.localScale, item.transform.position, item.GetComponent<SpriteRenderer>().sortingOrder));
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,16 +11,14 @@ public class EntryTests : GameTest
         Scenes.Load(Scenes.Opening, Scenes.BuildOpening);
         Engine.Run(0.5f);
         GameObject.Find("Skip").GetComponent<Button>().onClick.Invoke();
-        Assert.True(GameObject.Find("StartCanvas").activeSelf);
-        Assert.Null(GameObject.Find("Cartoon"));
+        Assert.True(GameObject.Find("StartCanvas") && !GameObject.Find("Cartoon"));
         Engine.Frame();
         GameObject.Find("Game1").GetComponent<Button>().onClick.Invoke();
         Engine.Run(2.9f);
-        Assert.Equal(Scenes.Opening, SceneManager.GetActiveScene().name);
+        Assert.Equal(Scenes.Opening, Active);
         Engine.Run(0.2f);
-        Assert.Equal("SceneLoading", SceneManager.GetActiveScene().name);
+        Assert.Equal("SceneLoading", Active);
         Engine.Run(2f);
-        Assert.Equal("寿司迷宫", SceneManager.GetActiveScene().name);
-        Assert.True(Index("AudioSource.Stop(入口_大家好)") < Index("AudioSource.Play(点击音效2)"));
+        Assert.True(Active == "寿司迷宫" && Index("Stop(入口_大家好)") < Index("Play(点击音效2)"));
     }
 }

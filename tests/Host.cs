@@ -1,4 +1,3 @@
-// Shared test helper: a fresh engine for each test and the log it writes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,14 +19,10 @@ public abstract class GameTest : IDisposable
         Application.logMessageReceived += OnLog;
     }
 
-    void OnLog(string text, string stack, LogType type)
-    {
-        Log.Add(type == LogType.Exception ? "Exception: " + text : text);
-    }
+    void OnLog(string text, string stack, LogType type) { Log.Add(type == LogType.Exception ? "Exception: " + text : text); }
 
     protected static string Active { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 
-    /// <summary>Loads a test scene, with a main camera, whose objects build makes.</summary>
     protected static void Scene(Action build)
     {
         Scenes.Load("Test", () =>
@@ -37,17 +32,17 @@ public abstract class GameTest : IDisposable
         });
     }
 
-    /// <summary>Runs frames until the condition holds and says how many it took.</summary>
-    protected static int FramesUntil(Func<bool> condition, int most = 2000)
+    protected static int FramesUntil(Func<bool> condition)
     {
         int n = 0;
-        while (!condition() && n < most) { Engine.Frame(); n++; }
+        for (; !condition() && n < 2000; n++) Engine.Frame();
         return n;
     }
 
+    protected int Played(string sound) { return Count("AudioSource.Play(" + sound); }
+
     protected int Count(string text) { return Log.Count(l => l.Contains(text)); }
 
-    /// <summary>The log from where the text first stands on.</summary>
     protected int Index(string text) { return Log.FindIndex(l => l.Contains(text)); }
 
     protected static void Drop(Component item, GameObject on)
