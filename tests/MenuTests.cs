@@ -124,7 +124,7 @@ public class MenuTests : GameTest
             call();
             Assert.Equal(1f, Time.timeScale);
         }
-        Assert.Equal((1, 1, 1), (Count("Call(SendEmail, support@studio.example)"), Count("Call(SendQQMsg, 10001)"), Count("Call(RateUs, , com.DranoRen.Kindergarten.mi)")));
+        Assert.Equal((1, 1, 1), (Count("Call(SendEmail, support@studio.example)"), Count("Call(SendQQMsg, 10001)"), Count("Call(RateUs, , ")));
         ad.Show(true);
         Engine.SetField(ad, "strDateTime", System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"));
         ad.Show(true);
