@@ -449,7 +449,6 @@ namespace UnityEngine
                 copy = CloneTree(src, map);
                 foreach (var pair in map) CopyFields(pair.Key, pair.Value, map);
                 copy.name = src.name + "(Clone)";
-                copy.kind = SceneKind.Scene;
                 place(copy);
             }
             finally { loading = wasLoading; }
