@@ -13,7 +13,6 @@ public class BeeTests : GameTest
         Scene(() =>
         {
             var mgr = Scenes.Add<MakeTheBeesMgr>("Mgr");
-            Scenes.Add<Finger_Tips>("Finger");
             colors = Enumerable.Range(0, 4).Select(i => Scenes.Make("Color" + i)).ToArray();
             foreach (var c in colors.Append(wing = Scenes.Make("Wing"))) c.SetActive(false);
             Scenes.Set(mgr, "_goColors", colors, "_goZhiTong", Scenes.Make("Tube"), "_goColor", paint = Scenes.Make("Paint"), "_goCutWing", wing);
@@ -101,7 +100,6 @@ public class BeeTests : GameTest
         GameObject head = null, body = null;
         Scene(() =>
         {
-            Scenes.Add<Finger_Tips>("Finger");
             var mgr = Scenes.Add<BeePuzzleMgr>("Mgr");
             Scenes.Set(mgr, "_beeHead", head = Scenes.Make("Head"), "_beeBody", body = Scenes.Make("Body"));
             body.SetActive(false);

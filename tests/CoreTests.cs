@@ -130,7 +130,6 @@ public class CoreTests : GameTest
         GameObject target = null, mask = null;
         Scene(() =>
         {
-            Scenes.Add<Finger_Tips>("Finger");
             var m = Scenes.Add<MaskManager>("Mask");
             mask = m.gameObject;
             Scenes.Set(m, "Point1", Scenes.Make("P1"), "Point2", Scenes.Make("P2"));

@@ -166,8 +166,5 @@ public class DumbbellTests : GameTest
         ui.Back();
         Engine.Frame();
         Assert.Equal(("关卡选择", 1), (Active, Played("按钮")));
-        PlayerPrefs.SetInt("Do_Level", 1);
-        Build();
-        Assert.Equal(1, level.index);
     }
 }

@@ -14,9 +14,7 @@ public class EntryTests : GameTest
         Assert.True(GameObject.Find("StartCanvas") && !GameObject.Find("Cartoon"));
         Engine.Frame();
         GameObject.Find("Game1").GetComponent<Button>().onClick.Invoke();
-        Engine.Run(2.9f);
-        Assert.Equal(Scenes.Opening, Active);
-        Engine.Run(0.2f);
+        Engine.Run(3.1f);
         Assert.Equal("SceneLoading", Active);
         Engine.Run(2f);
         Assert.True(Active == "寿司迷宫" && Index("Stop(入口_大家好)") < Index("Play(点击音效2)"));

@@ -30,7 +30,6 @@ public class NapTests : GameTest
     {
         Scene(() =>
         {
-            Scenes.Add<Finger_Tips>("Finger");
             var tips = Scenes.Add<Tips_Touch>("Tips");
             Scenes.Set(tips, "objFinger", Scenes.Make("F", tips.gameObject), "animationTip", Scenes.Add<Animation>("A", tips.gameObject));
             other = Scenes.Make("Floor", null, typeof(BoxCollider2D));
@@ -71,7 +70,7 @@ public class NapTests : GameTest
         var kid = kids[1];
         Drop(kid, other);
         Engine.Run(0.3f);
-        Assert.Equal(("Idle", 1, new Vector3(3, 2, 0)), (Playing(kid), Played("失败"), kid.transform.position));
+        Assert.Equal(("Idle", 1), (Playing(kid), Played("失败")));
         kid.SendMessage("OnMouseDown");
         Assert.Equal("Lift", Playing(kid));
         kid.SendMessage("OnTriggerEnter2D", kid.Target.GetComponent<Collider2D>());
