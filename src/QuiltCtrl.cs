@@ -49,6 +49,8 @@ public class QuiltCtrl : MoveToTarget_Base
 			return;
 		}
 		
+		_bone.sortingOrder -= 10;
+
 		if (_isFail)
 		{
 			Debug.Log("被子错误音效");

@@ -95,11 +95,11 @@ public class NapTests : GameTest
         foreach (var kid in kids) Drop(kid, kid.Target);
         Engine.Run(2.5f);
         var q = quilts[3];
-        Drop(q, other);
-        Engine.Run(0.3f);
-        Assert.Equal((1, 1.5f), (Played("失败"), q.transform.localPosition.y));
+        var bone = q.GetComponentInChildren<UnityArmatureComponent>();
+        for (int i = 0; i < 2; i++) { Drop(q, other); Engine.Run(0.3f); }
+        Assert.Equal((2, 1.5f, 0), (Played("失败"), q.transform.localPosition.y, bone.sortingOrder));
         Drop(q, q.Target);
-        Assert.Equal("Unfold", Playing(q));
+        Assert.Equal(("Unfold", 0), (Playing(q), bone.sortingOrder));
         Engine.Run(0.3f);
         Assert.Equal(("After", "Sleep", true), (Playing(q), Playing(kids[3]), quilts[2].GetComponent<Collider2D>().enabled));
         Drop(quilts[1], quilts[1].Target);
