@@ -160,10 +160,14 @@ public class Do_Dumbbell : MonoBehaviour
     {
         rotation = 2f;
         b = false;
+        bb = true;
         point = left.position;
     }
     public void Delxx()
     {
+        // Destroy waits for the frame's end: the coin leaves the level now, before ResetLevel
+        // records the level's children.
+        if (xx != null) xx.transform.SetParent(null);
         Destroy(xx);
     }
 }

@@ -46,6 +46,7 @@ public class DumbbellTests : GameTest
                     end.transform.localPosition = new Vector3(end.name == "Left" ? -1 : 1, 0, 0);
                 }
                 foreach (var tag in new[] { "coin", "coin", "clock" }) Scenes.Make(tag, root, typeof(BoxCollider2D)).tag = tag;
+                root.transform.Find("clock").position = Vector3.one;
             }
             Scenes.Set(level, "nextLevelUI", new[] { clear }, "t", Scenes.Add<Text>("LevelText"), "bg", bg);
         });
@@ -87,6 +88,9 @@ public class DumbbellTests : GameTest
         Touch("target", "Dumbbell/Right");
         Tap();
         Assert.True(level.nextLevelUI[0].activeSelf && Count("ShowOppoAD") == 0);
+        ui.againLevelbtn.onClick.Invoke();
+        Tap();
+        Assert.Equal(new Vector3(-1, 0, 0), Part("Dumbbell/Left").position);
     }
 
     [Fact]
@@ -159,7 +163,7 @@ public class DumbbellTests : GameTest
         Assert.Equal("2", Coins);
         Engine.Run(0.5f);
         ui.againLevelbtn.onClick.Invoke();
-        Assert.True(Coins == "1" && Part("coin").gameObject.activeSelf && Part("Dumbbell").position == Vector3.zero);
+        Assert.True(Coins == "1" && Part("coin").gameObject.activeSelf && Part("Dumbbell").position == Vector3.zero && Part("clock").position == Vector3.one);
         var bg = level.bg.GetComponent<SpriteRenderer>().sprite;
         var icon = level.bg.transform.GetChild(0).GetComponent<SpriteRenderer>();
         Assert.Equal(("bg" + (int.Parse(bg.name.Substring(2)) + 5), 0.4f), (icon.sprite.name, icon.color.a));
