@@ -984,6 +984,13 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (var c in calls.ToList()) c(); }
     }
+
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+        public void Invoke(T0 arg0) { foreach (var c in calls.ToList()) c(arg0); }
+    }
 }
 
 namespace UnityEngine.SceneManagement
@@ -1063,7 +1070,28 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable { public bool isOn; }
+    /// <summary>On by default; a new value of isOn raises onValueChanged, and a click flips it.</summary>
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        [NonSerialized] ToggleEvent _onValueChanged = new ToggleEvent();
+        public ToggleEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
+        bool _isOn = true;
+        public bool isOn
+        {
+            get { return _isOn; }
+            set
+            {
+                if (_isOn == value) return;
+                _isOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (interactable && isActiveAndEnabled) isOn = !isOn;
+        }
+    }
 
     public class Scrollbar : Selectable
     {

@@ -25,34 +25,35 @@ public class MenuTests : GameTest
     public void SettingsFlipTheMutesThatOutliveTheAudioManager()
     {
         SpreadUI ui = null;
-        Scene(() =>
-        {
-            ui = Scenes.Add<SpreadUI>("Spread");
-            foreach (var (field, on) in new[] { ("togBGM", true), ("togEffect", false), ("togVoice", true) })
-            {
-                var toggle = Scenes.Add<Toggle>(field, ui.gameObject);
-                toggle.isOn = on;
-                Engine.SetField(ui, field, toggle);
-            }
-        });
-        AudioManager.Instance.OnClickVoice();
-        Engine.Frame();
         var audio = AudioManager.Instance;
-        Assert.Equal((false, true, false, true, false, false), (audio.IsMuteBGM(), audio.IsMuteEffect(), audio.IsMuteVoice(), ui.togBGM.isOn, ui.togEffect.isOn, ui.togVoice.isOn));
-        ui.OnClickEffect();
-        audio.PlayBGM("1_BGM");
-        ui.OnClickBGM();
-        Assert.True(audio.GetComponent<AudioSource>().mute && Played("点击音效2") == 2);
-        ui.OnClickEffect();
-        ui.OnClickVoice();
+        string State() => $"{audio.IsMuteBGM()}{audio.IsMuteEffect()}{audio.IsMuteVoice()} {ui.togBGM.isOn}{ui.togEffect.isOn}{ui.togVoice.isOn} {audio.GetComponent<AudioSource>().mute}";
+        void Start(string state)
+        {
+            Scene(() =>
+            {
+                ui = Scenes.Add<SpreadUI>("Spread");
+                foreach (var field in new[] { "togBGM", "togEffect", "togVoice" })
+                {
+                    var toggle = Scenes.Add<Toggle>(field, ui.gameObject);
+                    toggle.onValueChanged.AddListener(on => ui.SendMessage("OnClick" + field.Substring(3)));
+                    Engine.SetField(ui, field, toggle);
+                }
+            });
+            Engine.Frame();
+            Assert.Equal(state, State());
+        }
+        PlayerPrefs.SetInt("MuteBGM", 1);
+        Start("TrueFalseFalse FalseTrueTrue True");
+        ui.togVoice.OnPointerClick(null);
         var panel = Scenes.Make("Panel");
         ui.Close(panel);
         Assert.False(panel.activeSelf);
         ui.Show(panel);
-        Assert.True(panel.activeSelf && Played("点击音效2") == 2);
+        ui.togEffect.OnPointerClick(null);
+        Assert.Equal(("TrueTrueTrue FalseFalseFalse True", true, 4), (State(), panel.activeSelf, Played("点击音效2")));
         Engine.Reset();
-        audio = AudioManager.Instance;
-        Assert.True(audio.IsMuteBGM() && audio.IsMuteEffect() && audio.IsMuteVoice() && audio.GetComponent<AudioSource>().mute);
+        Assert.True((audio = AudioManager.Instance).GetComponent<AudioSource>().mute);
+        Start("TrueTrueTrue FalseFalseFalse True");
     }
 
     [Fact]
