@@ -89,8 +89,8 @@ public class Do_Dumbbell : MonoBehaviour
     }
     private bool CheckIsClickUIObj()
     {
-        return EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
-                && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId);
+        return EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1)
+                && (Input.touchCount < 2 || EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId));
 
     }
 

@@ -122,6 +122,7 @@ public class MoveObj : MonoBehaviour, IPointerDownHandler, IPointerExitHandler, 
                 break;
             case FinishedDirection.moveRight:
                 finishedMoveDt = right;
+                objMove.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation;
                 break;
             default:
                 break;

@@ -806,13 +806,14 @@ namespace UnityEngine
     public static partial class Input
     {
         static bool held, downNext, upNext, down, up;
-        internal static bool overUI;
+        internal static bool overUI, touch;
         static Vector3 pointer;
         public static Vector3 mousePosition { get { return pointer; } }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static int touchCount { get { return held || down || up ? 1 : 0; } }
+        /// <summary>A finger is one touch while it is down; a mouse makes none.</summary>
+        public static int touchCount { get { return touch && (held || down || up) ? 1 : 0; } }
         public static Touch GetTouch(int index)
         {
             if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
@@ -864,7 +865,13 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public RigidbodyConstraints2D constraints;
-        public void MovePosition(Vector2 position) { transform.position = new Vector3(position.x, position.y, transform.position.z); }
+        /// <summary>Moves at once; a frozen axis keeps its place, as the physics step would.</summary>
+        public void MovePosition(Vector2 position)
+        {
+            var p = transform.position;
+            transform.position = new Vector3((constraints & RigidbodyConstraints2D.FreezePositionX) != 0 ? p.x : position.x,
+                (constraints & RigidbodyConstraints2D.FreezePositionY) != 0 ? p.y : position.y, p.z);
+        }
     }
 
     /// <summary>Stand-in for legacy clip playback: it remembers what it was told to play.</summary>

@@ -54,9 +54,9 @@ public class DumbbellTests : GameTest
         Engine.Frame();
     }
 
-    static void Tap(bool overUI = false)
+    static void Tap(bool overUI = false, bool touch = true)
     {
-        Input.Press(Vector3.zero, overUI);
+        Input.Press(Vector3.zero, overUI, touch);
         Engine.Frame();
         Input.Release();
         Engine.Frame();
@@ -129,12 +129,11 @@ public class DumbbellTests : GameTest
     [Fact]
     public void TimeBarDrainsAfterTheFirstTapAndFailsOnce()
     {
-        ExpectExceptions = true;
         Build();
         Tap(true);
         Engine.Run(0.5f);
         Assert.Equal(1f, Bar.size);
-        Tap();
+        Tap(false, false);
         Assert.Equal(1f - 2f / 60, Bar.size, 3);
         Engine.Run(1f);
         Assert.Equal((0f, 1, 1, true), (Bar.size, Count("Animator.SetTrigger(Camera)"), Played("心跳"), ui.transform.Find("AgainLevel").gameObject.activeSelf));
