@@ -60,6 +60,10 @@ public class GameOverMgr : MonoBehaviour
         
         _btnRetry.onClick.AddListener(() => 
         {
+            if (_isRetry)
+            {
+                return;
+            }
             Debug.Log("按钮音效");
 
             SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(0.5f, () => 

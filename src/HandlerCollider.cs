@@ -67,6 +67,7 @@ public class HandlerCollider : MonoBehaviour
                     Destroy(DestroyObj);
                     sr.material.color = new Color(1, 1, 1, 1);
                     MessageCenter.DispatchMessage("FINISH_STEP", null);
+                    MessageCenter.DispatchMessage(postFinished, null);
                 }
                 else
                 {

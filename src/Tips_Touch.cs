@@ -190,6 +190,7 @@ public class Tips_Touch : Singleton<Tips_Touch>
             {
                 Destroy(_tipList[i]);
             }
+            _tipList.Clear();
         }
     }
 

@@ -43,7 +43,7 @@ public class BeeTests : GameTest
         quick.SendMessage("OnTriggerEnter2D", points[2]);
         quick.SendMessage("OnTriggerEnter2D", points[3]);
         Engine.Frame();
-        Assert.True(quick.DestroyObj == null && (quick.sr.material.color.a, steps, posted, Played("按钮")) == (1f, 2, 1, 4));
+        Assert.True(quick.DestroyObj == null && (quick.sr.material.color.a, steps, posted, Played("按钮")) == (1f, 2, 2, 4));
         for (int i = 0; i < 3; i++) { MessageCenter.DispatchMessage("FINISH_STEP"); Engine.Run(1f); }
         Assert.True(colors.All(c => c.activeSelf) && Finger_Tips.Instance.transform.position.y == -3);
         Engine.Run(1f);
