@@ -40,15 +40,15 @@ public class Do_BG : MonoBehaviour
         }
     }
 
-    public void SetIcon(int j)
+    public void SetIcon(int iconIndex)
     {
         // Every child must carry a SpriteRenderer. Only its alpha changes; the RGB values are
         // kept.
         for (int i = 0; i < this.transform.childCount; i++)
         {
-            SpriteRenderer a = this.transform.GetChild(i).GetComponent<SpriteRenderer>();
-            a.color = new Color(a.color.r,a.color.g,a.color.b,0.4f);
-            a.sprite = do_bg[j];
+            SpriteRenderer icon = this.transform.GetChild(i).GetComponent<SpriteRenderer>();
+            icon.color = new Color(icon.color.r,icon.color.g,icon.color.b,0.4f);
+            icon.sprite = do_bg[iconIndex];
         }
     }
 

@@ -3,8 +3,8 @@
  * coins and clocks it passes through. Awake finds the UI manager on the Canvas and the Left and
  * Right child ends. A tap that is not over UI starts the spin, reverses its direction and moves
  * the pivot to the other end, and holding the button doubles the speed. Touching a wall flips the
- * direction. Do_LevelManager calls SetSpeed, Setb and Delxx to stop the dumbbell, reset it and
- * clear a coin between attempts.
+ * direction. Do_LevelManager calls SetSpeed, ResetSpin and DestroyLastCoin to stop the dumbbell,
+ * reset it and clear a coin between attempts.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -19,7 +19,7 @@ public class Do_Dumbbell : MonoBehaviour
     /// The pivot is captured as a world position when it is switched and is not updated to follow
     /// the end afterwards.
     /// </summary>
-    UnityEngine.Vector3 point;
+    Vector3 point;
     /// <summary>
     /// Degrees per frame before scaling, with the sign giving the direction: 2 × 1.5 = 3 degrees
     /// each frame, or 6 while the button is held, so the spin rate follows the frame rate.
@@ -30,14 +30,14 @@ public class Do_Dumbbell : MonoBehaviour
     /// Set on each tap and cleared by the first wall contact, so a lasting wall contact flips the
     /// direction at most once per tap.
     /// </summary>
-    bool oncollision = false;
-    bool b = false;
+    bool flipOnWall = false;
+    bool isSpinning = false;
     /// <summary>
     /// When true, the next tap pivots on the Left end.
     /// </summary>
-    bool bb = true;
+    bool pivotLeftNext = true;
     Do_UIManager uiManager;
-    GameObject xx;
+    GameObject lastCoin;
     private void Awake()
     {
         uiManager = GameObject.Find("Canvas").GetComponent<Do_UIManager>();
@@ -51,9 +51,9 @@ public class Do_Dumbbell : MonoBehaviour
     private void Update()
     {
         Move();
-        if (b)
+        if (isSpinning)
         {
-            transform.RotateAround(point, new UnityEngine.Vector3(0, 0, 1), rotation * speed);
+            transform.RotateAround(point, Vector3.forward, rotation * speed);
         }
 
     }
@@ -62,19 +62,19 @@ public class Do_Dumbbell : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0) && !CheckIsClickUIObj())
         {
-             oncollision = true;
-            b = true;
+             flipOnWall = true;
+            isSpinning = true;
             // Each tap reverses the direction as well as switching the pivot.
             rotation *= -1;
-            if (bb)
+            if (pivotLeftNext)
             {
                 point = left.position;
-                bb = false;
+                pivotLeftNext = false;
             }
             else
             {
                 point = right.position;
-                bb = true;
+                pivotLeftNext = true;
             }
         }
         if (Input.GetMouseButton(0))
@@ -95,7 +95,7 @@ public class Do_Dumbbell : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing oncollision here stops OnCollisionStay2D from flipping the direction a second time
+    /// Clearing flipOnWall here stops OnCollisionStay2D from flipping the direction a second time
     /// for the same contact.
     /// </summary>
     void OnCollisionEnter2D(Collision2D collision)//碰撞
@@ -103,7 +103,7 @@ public class Do_Dumbbell : MonoBehaviour
         if (collision.gameObject.tag == "Wall")
         {
             rotation *= -1;
-            oncollision = false;
+            flipOnWall = false;
         }
 
     }
@@ -111,10 +111,10 @@ public class Do_Dumbbell : MonoBehaviour
     {
         if (collision.gameObject.tag == "Wall")
         {
-            if (oncollision == true)
+            if (flipOnWall)
             {
                 rotation *= -1f;
-                oncollision = false;
+                flipOnWall = false;
             }
         }
     }
@@ -128,23 +128,23 @@ public class Do_Dumbbell : MonoBehaviour
         {
             AudioManager.Instance.PlayEffect("吃到金币");
             uiManager.AddText(1);
-            // Only the most recent coin is remembered, so Delxx destroys that one while earlier
-            // coins stay hidden.
-            xx = collision.gameObject;
+            // Only the most recent coin is remembered, so DestroyLastCoin destroys that one while
+            // earlier coins stay hidden.
+            lastCoin = collision.gameObject;
             collision.gameObject.SetActive(false);
         }
         if (collision.gameObject.tag == "clock")
         {
             AudioManager.Instance.PlayEffect("吃到时钟");
             Debug.Log("得到闹钟");
-            uiManager.AddClovkTime(1f);
+            uiManager.AddClockTime(1f);
             collision.gameObject.SetActive(false);
         }
     }
 
     /// <summary>
-    /// Setting rotation to zero stops the spin while b stays true; this is used on failure and on
-    /// clearing a level.
+    /// Setting rotation to zero stops the spin while isSpinning stays true; this is used on failure
+    /// and on clearing a level.
     /// </summary>
     public void SetSpeed()
     {
@@ -156,18 +156,18 @@ public class Do_Dumbbell : MonoBehaviour
     /// Restores the default direction, stops spinning until the next tap and sets the pivot to the
     /// Left end.
     /// </summary>
-    public void Setb()
+    public void ResetSpin()
     {
         rotation = 2f;
-        b = false;
-        bb = true;
+        isSpinning = false;
+        pivotLeftNext = true;
         point = left.position;
     }
-    public void Delxx()
+    public void DestroyLastCoin()
     {
         // Destroy waits for the frame's end: the coin leaves the level now, before ResetLevel
         // records the level's children.
-        if (xx != null) xx.transform.SetParent(null);
-        Destroy(xx);
+        if (lastCoin != null) lastCoin.transform.SetParent(null);
+        Destroy(lastCoin);
     }
 }

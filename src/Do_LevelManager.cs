@@ -14,17 +14,17 @@ public class Do_LevelManager : MonoBehaviour
     public GameObject[] Do_Level;
     public int index;
     /// <summary>
-    /// targetcount counts down to zero, and targetcount1 keeps the starting value so that
+    /// targetcount counts down to zero, and startTargetcount keeps the starting value so that
     /// AgainLevel can restore it.
     /// </summary>
     int targetcount;
-    int targetcount1;
+    int startTargetcount;
     public GameObject[] nextLevelUI;
     /// <summary>
     /// Starting world positions of the current level's children, in child order; ResetLevel must
     /// rebuild it before AgainLevel runs on a newly activated level.
     /// </summary>
-    Vector3[] ifself;
+    Vector3[] startPositions;
     public Text t;
     public int maxLevel;
     public Do_BG bg;
@@ -48,7 +48,7 @@ public class Do_LevelManager : MonoBehaviour
     public void Settargetcount(int tc)
     {
         targetcount = tc;
-        targetcount1 = tc;
+        startTargetcount = tc;
     }
 
     public void Addtargetcount()
@@ -77,7 +77,7 @@ public class Do_LevelManager : MonoBehaviour
         {
             // Puts the level being left back in its starting state before hiding it, so it is
             // clean if the player visits it again.
-            if (ifself != null)
+            if (startPositions != null)
             {
                 AgainLevel();
             }
@@ -94,10 +94,10 @@ public class Do_LevelManager : MonoBehaviour
             Do_Level[index].SetActive(true);
             nextLevelUI[0].SetActive(false);
             // Cleared, then rebuilt by ResetLevel for the new level before AgainLevel reads it.
-            ifself = null;
-            Delxx();
+            startPositions = null;
+            DestroyLastCoin();
             ResetLevel();
-            Setb1();
+            ResetDumbbellAndTarget();
             AgainLevel();
         }
         
@@ -106,7 +106,7 @@ public class Do_LevelManager : MonoBehaviour
 
     public void LastLevel()
     {
-        if (ifself != null)
+        if (startPositions != null)
         {
             AgainLevel();
         }
@@ -122,10 +122,10 @@ public class Do_LevelManager : MonoBehaviour
 
         Do_Level[index].SetActive(true);
         nextLevelUI[0].SetActive(false);
-        ifself = null;
-        Delxx();
+        startPositions = null;
+        DestroyLastCoin();
         ResetLevel();
-        Setb1();
+        ResetDumbbellAndTarget();
         AgainLevel();
     }
 
@@ -136,39 +136,39 @@ public class Do_LevelManager : MonoBehaviour
     public void AgainLevel()
     {
         bg.SetBg();
-        targetcount = targetcount1;
+        targetcount = startTargetcount;
         // Child order must match the order ResetLevel recorded, and every child's rotation is
         // reset to zero.
         for (int i = 0; i < Do_Level[index].transform.childCount; i++)
         {
             Do_Level[index].transform.GetChild(i).gameObject.SetActive(true);
-            Do_Level[index].transform.GetChild(i).transform.position = ifself[i];
-            Do_Level[index].transform.GetChild(i).transform.rotation= Quaternion.Euler(0, 0, 0);
+            Do_Level[index].transform.GetChild(i).position = startPositions[i];
+            Do_Level[index].transform.GetChild(i).rotation= Quaternion.identity;
 
         }
-        Setb1();
+        ResetDumbbellAndTarget();
     }
 
 
     public void ResetLevel()
     {
-        ifself = new Vector3[Do_Level[index].transform.childCount];
+        startPositions = new Vector3[Do_Level[index].transform.childCount];
         for (int i = 0; i < Do_Level[index].transform.childCount; i++)
         {
-           ifself[i] = Do_Level[index].transform.GetChild(i).transform.position;
+           startPositions[i] = Do_Level[index].transform.GetChild(i).position;
         }
     }
 
-    public void Setb1()
+    public void ResetDumbbellAndTarget()
     {
-        Do_Level[index].transform.Find("Dumbbell").GetComponent<Do_Dumbbell>().Setb();
+        Do_Level[index].transform.Find("Dumbbell").GetComponent<Do_Dumbbell>().ResetSpin();
         // Requires children named "Dumbbell" and "target" that carry these components.
         Do_Level[index].transform.Find("target").GetComponent<Do_Target>().Settargetcount();
     }
 
-    public void Delxx()
+    public void DestroyLastCoin()
     {
-        Do_Level[index].transform.Find("Dumbbell").GetComponent<Do_Dumbbell>().Delxx();
+        Do_Level[index].transform.Find("Dumbbell").GetComponent<Do_Dumbbell>().DestroyLastCoin();
     }
     public void SetSpeed()
     {

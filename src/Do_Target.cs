@@ -15,25 +15,25 @@ public class Do_Target : MonoBehaviour
     /// Number of player dumbbell ends, tagged "dumbbell" or "dumbbelr", that currently overlap the
     /// target; the value 2 arms completion.
     /// </summary>
-    int index;
+    int endsInside;
     Transform left;
     Transform right;
-    UnityEngine.Vector3 point;
+    Vector3 point;
     public float rotation = 2f;
     public float speed = 3f;
-    bool bb = true;
+    bool pivotLeftNext = true;
     Do_UIManager uiManager;
     public int targetcount;
     public Do_LevelManager levelManager;
-    SpriteRenderer spritel; SpriteRenderer spriter; Sprite pictureL; Sprite pictureR;
+    SpriteRenderer spriteL; SpriteRenderer spriteR; Sprite pictureL; Sprite pictureR;
     private void Awake()
     {
         uiManager = GameObject.Find("Canvas").GetComponent<Do_UIManager>();
         left = transform.Find("Left");
         right = transform.Find("Right");
         InvokeRepeating("Move", 2, 1);
-        // The level manager keeps only the last value written, and Setb1 writes it again from the
-        // child named "target".
+        // The level manager keeps only the last value written, and ResetDumbbellAndTarget writes it
+        // again from the child named "target".
         levelManager.Settargetcount(targetcount);
     }
 
@@ -43,7 +43,7 @@ public class Do_Target : MonoBehaviour
     }
     private void Update()
     {
-        if (index == 2)
+        if (endsInside == 2)
         {
             if (Input.GetMouseButtonDown(0))
             {
@@ -53,49 +53,49 @@ public class Do_Target : MonoBehaviour
                 GameObject particleL = GameObject.Find("PlayerRespawn");
                 GameObject particleR = GameObject.Find("PlayerRespawn1");
 
-                particleL.transform.localPosition = left.transform.position;
-                particleR.transform.localPosition = right.transform.position;
+                particleL.transform.localPosition = left.position;
+                particleR.transform.localPosition = right.position;
                 particleL.GetComponent<ParticleSystem>().Play();
                 particleR.GetComponent<ParticleSystem>().Play();
 
-                uiManager.AddClovkTime(0.2f);
+                uiManager.AddClockTime(0.2f);
 
                 levelManager.Addtargetcount();
                 // Deactivating stops Update, but InvokeRepeating keeps calling Move; the
                 // activeInHierarchy check there stops a hidden target from rotating.
                 gameObject.SetActive(false);
 
-                spritel.color = Color.white;
-                spriter.color = Color.white;
-                spritel.sprite = pictureL;
-                spriter.sprite = pictureR;
+                spriteL.color = Color.white;
+                spriteR.color = Color.white;
+                spriteL.sprite = pictureL;
+                spriteR.sprite = pictureR;
                 // Counting starts again from zero the next time the target is active.
-                index = 0;
+                endsInside = 0;
             }
 
         }
     }
     public void Move()
     {
-        if (bb)//左
+        if (pivotLeftNext)//左
         {
             // Each call flips the direction and alternates the pivot: rotation × speed gives -6
             // degrees around Left, then +6 around Right, so the target rocks back and forth.
             rotation *= -1;
             point = left.position;
-            bb = false;
+            pivotLeftNext = false;
         }
         else
         {
             rotation *= -1;
             point = right.position;
-            bb = true;
+            pivotLeftNext = true;
         }
 
 
         if (this.gameObject.activeInHierarchy)
         {
-            transform.RotateAround(point, new UnityEngine.Vector3(0, 0, 1), rotation * speed);
+            transform.RotateAround(point, Vector3.forward, rotation * speed);
         }
 
     }
@@ -109,15 +109,15 @@ public class Do_Target : MonoBehaviour
         }
         if (collision.gameObject.tag == "dumbbell")
         {
-            index++;
-            spritel = collision.gameObject.GetComponent<SpriteRenderer>();
-            pictureL = spritel.sprite;
+            endsInside++;
+            spriteL = collision.gameObject.GetComponent<SpriteRenderer>();
+            pictureL = spriteL.sprite;
         }
         if (collision.gameObject.tag == "dumbbelr")
         {
-            index++;
-            spriter = collision.gameObject.GetComponent<SpriteRenderer>();
-            pictureR = spriter.sprite;
+            endsInside++;
+            spriteR = collision.gameObject.GetComponent<SpriteRenderer>();
+            pictureR = spriteR.sprite;
         }
 
 
@@ -129,11 +129,11 @@ public class Do_Target : MonoBehaviour
     {
         if (collision.gameObject.tag == "dumbbell")
         {
-            index--;
+            endsInside--;
         }
         if (collision.gameObject.tag == "dumbbelr")
         {
-            index--;
+            endsInside--;
         }
     }
 }

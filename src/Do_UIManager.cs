@@ -1,9 +1,9 @@
 /*
  * Runs the time bar, coin counter and level buttons. A scrollbar's size stands for the time left.
  * The first tap outside UI starts draining it at speed per second, while clocks and completed
- * targets refill it. At zero, the fail panel opens once, the dumbbell stops and an ad shows. t1
- * counts coins in the current attempt and t2 is the saved total under "Do_coin": NextLevelbtn
- * commits t1, and AgainLevelbtn rolls back to t2.
+ * targets refill it. At zero, the fail panel opens once, the dumbbell stops and an ad shows.
+ * coins counts the current attempt's coins and savedCoins is the saved total under "Do_coin":
+ * NextLevelbtn commits coins, and AgainLevelbtn rolls back to savedCoins.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,11 +13,11 @@ using UnityEngine.EventSystems;
 public class Do_UIManager : MonoBehaviour
 {
 
-    Scrollbar s;
+    Scrollbar timeBar;
     /// <summary>
     /// Set true by the first tap outside UI and stays true until a button handler resets it.
     /// </summary>
-    bool b = false;
+    bool isDraining = false;
     public float speed = 1f;
     Animator animator;
     public Button nextLevelbtn;
@@ -26,25 +26,25 @@ public class Do_UIManager : MonoBehaviour
     public Button last;
     Do_LevelManager level;
     GameObject againLevel;
-    Text t;
-    int t1;
-    int t2;
+    Text coinText;
+    int coins;
+    int savedCoins;
     bool _isFail;
     bool _isPlayEffect;
     // Start is called before the first frame update
     void Start()
     {
-        t = transform.Find("Text").GetComponent<Text>();
+        coinText = transform.Find("Text").GetComponent<Text>();
         againLevel = transform.Find("AgainLevel").gameObject;
-        s = transform.Find("Scrollbar").GetComponent<Scrollbar>();
+        timeBar = transform.Find("Scrollbar").GetComponent<Scrollbar>();
         animator = GameObject.Find("Camera").GetComponent<Animator>();
         level = GameObject.Find("Level").GetComponent<Do_LevelManager>();
         nextLevelbtn.onClick.AddListener(() => {NextLevelbtn();});//点击后，执行去下一关卡
         againLevelbtn.onClick.AddListener(() => { AgainLevelbtn(); });//再次游戏
-        t2 = PlayerPrefs.GetInt("Do_coin");
-        t1 = t2;
+        savedCoins = PlayerPrefs.GetInt("Do_coin");
+        coins = savedCoins;
  
-        t.text = t1.ToString();
+        coinText.text = coins.ToString();
         next.onClick.AddListener(() => { NextLevelbtn(); });
         last.onClick.AddListener(() => { LastLevelbtn(); });
     }
@@ -55,7 +55,7 @@ public class Do_UIManager : MonoBehaviour
 
         // Level switching is only possible while the bar is full or empty, not while time is
         // running.
-        if (s.size <= 0 || s.size >= 1)
+        if (timeBar.size <= 0 || timeBar.size >= 1)
         {
             next.interactable = true;
             last.interactable = true;
@@ -70,16 +70,16 @@ public class Do_UIManager : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0) && !CheckIsClickUIObj())
         {
-            b = true;
+            isDraining = true;
         }
-        if (b)
+        if (isDraining)
         {
             // At 0.05 per second, a full bar lasts 20 seconds.
-            s.size -= speed * Time.deltaTime;
+            timeBar.size -= speed * Time.deltaTime;
         }
         // The exact comparison works because Scrollbar clamps size to 0–1, so draining past zero
         // lands on exactly 0; _isFail keeps this from repeating each frame.
-        if (s.size == 0 && !_isFail)
+        if (timeBar.size == 0 && !_isFail)
         {
             againLevel.SetActive(true);
             level.SetSpeed();
@@ -104,8 +104,8 @@ public class Do_UIManager : MonoBehaviour
     public void ComingTime()
     {
         // The heartbeat window runs from 0.23 to 0.25, which is 0.4 seconds at 0.05 per second, so
-        // a frame falls inside it; the flag stops repeats until AddClovkTime re-arms it.
-        if (s.size < 0.25f && s.size > 0.23f && !_isPlayEffect)
+        // a frame falls inside it; the flag stops repeats until AddClockTime re-arms it.
+        if (timeBar.size < 0.25f && timeBar.size > 0.23f && !_isPlayEffect)
         {
             animator.SetTrigger("Camera");
             AudioManager.Instance.PlayEffect("心跳");
@@ -114,11 +114,11 @@ public class Do_UIManager : MonoBehaviour
 
     }
 
-    public void AddClovkTime(float time)
+    public void AddClockTime(float time)
     {
         // A clock adds 1, which fills the bar after clamping, and a completed target adds 0.2, a
         // fifth of the bar.
-        s.size += time;
+        timeBar.size += time;
 
         _isPlayEffect = false;
     }
@@ -130,13 +130,12 @@ public class Do_UIManager : MonoBehaviour
 
     public void NextLevelbtn()
     {
-        t2 = t1;
-        PlayerPrefs.SetInt("Do_coin", t2);
-        s.size = 1;
-        b = false;
-        // The assignment and Setspeed both store 0.05, which becomes the drain rate after the
-        // first level change.
-        Setspeed(speed = 0.05f);
+        savedCoins = coins;
+        PlayerPrefs.SetInt("Do_coin", savedCoins);
+        timeBar.size = 1;
+        isDraining = false;
+        // 0.05 becomes the drain rate after the first level change.
+        Setspeed(0.05f);
         level.NextLevel();
 
 
@@ -147,9 +146,9 @@ public class Do_UIManager : MonoBehaviour
 
     public void LastLevelbtn()
     {
-        s.size = 1;
-        b = false;
-        Setspeed(speed = 0.05f);
+        timeBar.size = 1;
+        isDraining = false;
+        Setspeed(0.05f);
         level.LastLevel();
         _isFail = false;
         _isPlayEffect = false;
@@ -157,23 +156,23 @@ public class Do_UIManager : MonoBehaviour
 
     public void AgainLevelbtn()
     {
-        t1 = t2;
-        t.text = t1.ToString();
-        b = false;
-        s.size = 1;
+        coins = savedCoins;
+        coinText.text = coins.ToString();
+        isDraining = false;
+        timeBar.size = 1;
         againLevel.SetActive(false);
         level.AgainLevel();
         _isFail = false;
         _isPlayEffect = false;
     }
 
-    public void AddText(int xin)
+    public void AddText(int count)
     {
         // Coins only count while maxLevel ≤ index + 1.
         if (level.maxLevel <= level.index + 1)
         {
-            t1 += xin;
-            t.text = t1.ToString();
+            coins += count;
+            coinText.text = coins.ToString();
 
         }
 
