@@ -56,12 +56,12 @@ public class CutDrawMask : MonoBehaviour
 			{
 				Vector2 curPos = objHandler.transform.localPosition;
 
-				float verticalDic = Vector2.Distance(lastPos, curPos);
-				int verticleSegment = (int) (verticalDic / radius);
-				if (verticleSegment < 1)
-					verticleSegment = 1;
+				float verticalDist = Vector2.Distance(lastPos, curPos);
+				int verticalSegments = (int) (verticalDist / radius);
+				if (verticalSegments < 1)
+					verticalSegments = 1;
 
-				Vector2[] vectors = Beizier(penultPos, lastPos, curPos, verticleSegment);
+				Vector2[] vectors = Bezier(penultPos, lastPos, curPos, verticalSegments);
 				for (int i = 0; i < vectors.Length; i++)
 				{
 					InstanceBrush(VectorTransfer(vectors[i]));
@@ -69,9 +69,7 @@ public class CutDrawMask : MonoBehaviour
 
 				if(drawing != null)
 				{
-					{
-						drawing(VectorTransfer((Vector2)objHandler.transform.localPosition));
-					}
+					drawing(VectorTransfer(objHandler.transform.localPosition));
 				}
 
 				lastPos = curPos;
@@ -120,7 +118,7 @@ public class CutDrawMask : MonoBehaviour
 		}
 		else
 		{
-			go = GameObject.Instantiate(brush, pos, Quaternion.identity) as GameObject;
+			go = GameObject.Instantiate(brush, pos, Quaternion.identity);
 			go.transform.SetParent(transform, false);
 		}
 
@@ -135,15 +133,14 @@ public class CutDrawMask : MonoBehaviour
 		activeBrushes.Add(go);
 	}
 	
-	public Vector2[] Beizier(Vector2 start, Vector2 mid, Vector2 end, int segments)
+	public Vector2[] Bezier(Vector2 start, Vector2 mid, Vector2 end, int segments)
 	{
-		float at = 1f / segments;
+		float step = 1f / segments;
 		Vector2[] vectors = new Vector2[segments - 1];
 		for (int n = 0; n < vectors.Length; n++)
 		{
-			float t = at * (n + 1);
-			var point = (1 - t) * (1 - t) * mid + 2 * t * (1 - t) * start + t * t * end;
-			vectors[n] = point;
+			float t = step * (n + 1);
+			vectors[n] = (1 - t) * (1 - t) * mid + 2 * t * (1 - t) * start + t * t * end;
 		}
 		List<Vector2> list = new List<Vector2>();
 		list.Add(mid);
@@ -155,7 +152,6 @@ public class CutDrawMask : MonoBehaviour
 
 	Vector2 VectorTransfer(Vector2 point)
 	{
-		Vector3 pos = new Vector3(point.x, point.y, 0);
-		return pos;
+		return new Vector3(point.x, point.y, 0);
 	}
 }
