@@ -37,9 +37,9 @@ public class Game_Animations : MonoBehaviour
         //文字放大
         _txtTitle.transform.DOShakeScale(0.8f, 1f, 10, 90, true).onComplete = OnDoTextComplete;
 
-        _leftBone.AddDBEventListener(DragonBones.EventObject.COMPLETE, OnLeftBoneAnimComplete);
+        _leftBone.AddDBEventListener(EventObject.COMPLETE, OnLeftBoneAnimComplete);
 
-        _rightBone.AddDBEventListener(DragonBones.EventObject.COMPLETE, OnRightBoneAnimComplete);
+        _rightBone.AddDBEventListener(EventObject.COMPLETE, OnRightBoneAnimComplete);
 
         _isAnimFinish = false;
     }

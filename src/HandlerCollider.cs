@@ -65,7 +65,7 @@ public class HandlerCollider : MonoBehaviour
                 if (IsDestroyImmediate)
                 {
                     Destroy(DestroyObj);
-                    sr.material.color = new Color(1, 1, 1, 1);
+                    sr.material.color = Color.white;
                     MessageCenter.DispatchMessage("FINISH_STEP", null);
                     MessageCenter.DispatchMessage(postFinished, null);
                 }

@@ -39,7 +39,7 @@ public class MoveObj : MonoBehaviour, IPointerDownHandler, IPointerExitHandler, 
     /// standing still.
     /// </summary>
     Vector2 finishedMoveDt = Vector2.zero;
-    Vector2 right = new Vector2(1, 0);
+    Vector2 right = Vector2.right;
 
     // Start is called before the first frame update
     void Start()
@@ -51,7 +51,7 @@ public class MoveObj : MonoBehaviour, IPointerDownHandler, IPointerExitHandler, 
     /// step so the grabbed point stays under the finger; a piece at x 2 pressed at x 1.5 gives 0.5,
     /// so a pointer at 3 puts the piece at 3.5.
     /// </summary>
-    private Vector3 dis = Vector3.zero;
+    private Vector3 grabOffset = Vector3.zero;
     // Update is called once per frame
     void FixedUpdate()
     {
@@ -86,11 +86,11 @@ public class MoveObj : MonoBehaviour, IPointerDownHandler, IPointerExitHandler, 
             case MoveDirection.leftRight:
                
                 target.x = mousePos.x;
-                target.x += dis.x;
+                target.x += grabOffset.x;
                 break;
             case MoveDirection.UpDown:
                 target.y = mousePos.y;
-                target.y += dis.y;
+                target.y += grabOffset.y;
                 break;
             default:
                 break;
@@ -107,7 +107,7 @@ public class MoveObj : MonoBehaviour, IPointerDownHandler, IPointerExitHandler, 
     }
     void Wait()
     {
-        dis = Vector3.zero;
+        grabOffset = Vector3.zero;
         objTips.SetActive(false);
         // FreezeAll holds the piece in place between drags.
         objMove.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
@@ -127,7 +127,7 @@ public class MoveObj : MonoBehaviour, IPointerDownHandler, IPointerExitHandler, 
             default:
                 break;
         }
-        dis = Vector3.zero;
+        grabOffset = Vector3.zero;
         objTips.SetActive(false);
         moveObjState = MoveObjState.finished;
     }
@@ -140,7 +140,7 @@ public class MoveObj : MonoBehaviour, IPointerDownHandler, IPointerExitHandler, 
         AudioManager.Instance.PlayEffect("寿司华容道移动");
         // The offset is taken before moving starts, so the piece does not jump to centre itself on
         // the pointer.
-        dis = objMove.transform.position - Camera.main.ScreenToWorldPoint(eventData.position);
+        grabOffset = objMove.transform.position - Camera.main.ScreenToWorldPoint(eventData.position);
         switch (moveDirection)
         {
             case MoveDirection.leftRight:

@@ -65,7 +65,7 @@ public class QuiltCtrl : MoveToTarget_Base
 			Debug.Log("摆的音效");
 
 			transform.SetParent(Target.transform);
-			transform.DOLocalMove(Vector3.zero + Offset, 0.3f).onComplete = OnMoveComplete;
+			transform.DOLocalMove(Offset, 0.3f).onComplete = OnMoveComplete;
 			_bone.animation.Play("Unfold", 1);
 			_isCanMove = false;
 			_bone.sortingOrder -= 10;

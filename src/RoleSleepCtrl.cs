@@ -82,7 +82,7 @@ public class RoleSleepCtrl : MoveToTarget_Base
 			Debug.Log("摆的音效");
 
 			transform.SetParent(Target.transform);
-			transform.DOLocalMove(Vector3.zero + Offset, 0.3f).onComplete = OnMoveComplete;
+			transform.DOLocalMove(Offset, 0.3f).onComplete = OnMoveComplete;
 			_isCanMove = false;
 
 			if (Singleton<Finger_Tips>.Instance != null)

@@ -50,9 +50,6 @@ public class SeedGrownUp : MonoBehaviour
         }
         else if(msgEntity.Key == "Two")
         {
-            _animNames = new string[AnimNames2.Length];
-            System.Array.Copy(AnimNames2, _animNames, AnimNames2.Length);
-
             _index = 0;
             _animNames = AnimNames2;
             _bone.animation.Play(AnimNames2[_index], 1);

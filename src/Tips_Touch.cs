@@ -29,11 +29,11 @@ public class Tips_Touch : Singleton<Tips_Touch>
     /// <param name="pos">位置</param>
     public void ShowFinger(Vector2 pos, float angle = 0f)
     {
-        objFinger.gameObject.SetActive(true);
+        objFinger.SetActive(true);
 
         transform.position = pos + new Vector2(1, -1);
-        transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
-        objFinger.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
+        transform.rotation = Quaternion.identity;
+        objFinger.transform.rotation = Quaternion.Euler(0, 0, angle);
     }
 
     /// <summary>
@@ -45,48 +45,48 @@ public class Tips_Touch : Singleton<Tips_Touch>
     {
         animationTip.gameObject.SetActive(true);
         transform.position = pos;
-        transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        transform.rotation = Quaternion.identity;
         animationTip.transform.localPosition = Vector3.zero;
-        animationTip.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        animationTip.transform.localRotation = Quaternion.identity;
         animationTip.transform.GetComponent<SpriteRenderer>().sprite = spArrow;
         switch (type)
         {
             case MoveType.left:
                 animationTip.Play("提示移动");
-                transform.rotation = Quaternion.Euler(new Vector3(0, 0, -90));
+                transform.rotation = Quaternion.Euler(0, 0, -90);
                 break;
             case MoveType.right:
                 animationTip.Play("提示移动");
-                transform.rotation = Quaternion.Euler(new Vector3(0, 0, 90));
+                transform.rotation = Quaternion.Euler(0, 0, 90);
                 break;
             case MoveType.up:
                 animationTip.Play("提示移动");
-                transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
+                transform.rotation = Quaternion.Euler(0, 0, 180);
                 break;
             case MoveType.down:
                 animationTip.Play("提示移动");
-                transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+                transform.rotation = Quaternion.identity;
                 break;
             case MoveType.rotateLeft:
                 animationTip.Play("提示旋转");
                 animationTip.transform.GetComponent<SpriteRenderer>().sprite = spRotateArrow;
-                transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
+                transform.rotation = Quaternion.Euler(0, 180, 0);
                 break;
             case MoveType.rotateRight:
                 animationTip.Play("提示旋转");
                 animationTip.transform.GetComponent<SpriteRenderer>().sprite = spRotateArrow;
-                transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+                transform.rotation = Quaternion.identity;
                 break;
             case MoveType.press:
                 ShowClick(pos);
                 break;
             case MoveType.LeftUpToRightDown:
                 animationTip.Play("提示移动");
-                transform.rotation = Quaternion.Euler(new Vector3(0, 0, 45));
+                transform.rotation = Quaternion.Euler(0, 0, 45);
                 break;
             case MoveType.RightUpToLeftDown:
                 animationTip.Play("提示移动");
-                transform.rotation = Quaternion.Euler(new Vector3(0, 0, -45));
+                transform.rotation = Quaternion.Euler(0, 0, -45);
                 break;
         }
     }
@@ -99,9 +99,9 @@ public class Tips_Touch : Singleton<Tips_Touch>
     {
         animationTip.gameObject.SetActive(true);
         transform.position = pos;
-        transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        transform.rotation = Quaternion.identity;
         animationTip.transform.localPosition = Vector3.zero;
-        animationTip.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        animationTip.transform.localRotation = Quaternion.identity;
         animationTip.transform.GetComponent<SpriteRenderer>().sprite = spArrow;
         animationTip.Play("提示点击");
     }
@@ -127,7 +127,7 @@ public class Tips_Touch : Singleton<Tips_Touch>
             obj.transform.localPosition = Vector3.zero;
             obj.transform.GetComponent<SpriteRenderer>().sprite = spArrow;
             obj.transform.GetComponent<SpriteRenderer>().color = color;
-            obj.gameObject.SetActive(true);
+            obj.SetActive(true);
             obj.GetComponent<Animation>().Play("提示点击");
             _tipList.Add(go);
         }
@@ -149,7 +149,7 @@ public class Tips_Touch : Singleton<Tips_Touch>
         obj.transform.localPosition = Vector3.zero;
         obj.transform.GetComponent<SpriteRenderer>().sprite = spArrow;
         obj.transform.GetComponent<SpriteRenderer>().color = color;
-        obj.gameObject.SetActive(true);
+        obj.SetActive(true);
         obj.GetComponent<Animation>().Play("提示点击");
         _tipList.Add(go);
     }
@@ -168,7 +168,7 @@ public class Tips_Touch : Singleton<Tips_Touch>
         GameObject obj = Instantiate(animationTip.gameObject, go.transform);
         obj.transform.localPosition = Vector3.zero;
         obj.transform.GetComponent<SpriteRenderer>().sprite = spArrow;
-        obj.gameObject.SetActive(true);
+        obj.SetActive(true);
         obj.GetComponent<Animation>().Play("提示点击");
         _tipList.Add(go);
     }
