@@ -13,7 +13,6 @@ public class MoreUIMgr : MonoBehaviour
         {
             if (_spreadUIList == null)
             {
-                _spreadUIList = new List<SpreadUINode>();
                 SpreadUIData data = ConfigManagerByJson.AnalysisJson<SpreadUIData>("Config/SpreadUIConfig");
                 _spreadUIList = data.SpreadUIList;
             }
